@@ -14,7 +14,7 @@ namespace TemplateAppKids
 
             InitializeComponent();
 
-            MainPage = new MainPage();
+            MainPage = new PantallaCargaPage();
         }
 
         protected override void OnStart()
