@@ -73,7 +73,7 @@ namespace TemplateAppKids
         }
         public string GetYouTubeUrl(string videoId)
         {
-            string url = "https://www.youtube.com/get_video_info?video_id="; // default url
+            string url = Environment.GetEnvironmentVariable("YOUTUBE_VIDEO_INFO_URL") ?? "https://www.youtube.com/get_video_info?video_id="; // default url
             url = url + videoId;
 
             using (HttpClient client = new HttpClient())

@@ -2,6 +2,10 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+using System.Threading;
 using Xamarin.Forms;
 using Xunit;
 
@@ -61,6 +65,22 @@ namespace TemplateAppKids.Tests
             new Phone.Phone();
             var page = new MainPage();
             Assert.Equal(new[] { "1", "2", "3" }, Enumerable.Range(0, 300).Select(_ => page.getNextRandomVideo()).Distinct().OrderBy(v => v));
+        }
+
+        [Fact]
+        public void GetYouTubeUrlReturnsTheFirstStreamAndThrowsForAnUnknownClip()
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            var port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            new Thread(() => YouTube.Program.Main(new[] { port.ToString() })) { IsBackground = true }.Start();
+            SpinWait.SpinUntil(() => IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(listening => listening.Port == port), 5000);
+            Environment.SetEnvironmentVariable("YOUTUBE_VIDEO_INFO_URL", $"http://127.0.0.1:{port}/get_video_info?video_id=");
+            new Phone.Phone();
+            var page = new MainPage();
+            Assert.Equal("https://streams.invalid/kids01/360.mp4", page.GetYouTubeUrl("kids01"));
+            Assert.ThrowsAny<ArgumentException>(() => page.GetYouTubeUrl("unknown"));
         }
     }
 }
