@@ -15,9 +15,8 @@ namespace TemplateAppKids.Tests
 {
     public class AppTests
     {
-        static Phone.Phone Started()
+        static Phone.Phone Started(Phone.Phone phone)
         {
-            var phone = new Phone.Phone();
             var clock = Stopwatch.StartNew();
             phone.RunUntil(() => phone.App.MainPage is MainPage || clock.Elapsed.TotalSeconds > 10);
             return phone;
@@ -29,7 +28,7 @@ namespace TemplateAppKids.Tests
             var phone = new Phone.Phone();
             var splash = phone.App.MainPage.FindByName<Image>("splashImage");
             var clock = Stopwatch.StartNew();
-            phone.RunUntil(() => phone.App.MainPage is MainPage || clock.Elapsed.TotalSeconds > 10);
+            Started(phone);
             Assert.InRange(clock.Elapsed.TotalSeconds, 4.8, 10);
             Assert.Equal(0.8, splash.Scale, 3);
             Assert.False(splash.IsVisible);
@@ -39,7 +38,7 @@ namespace TemplateAppKids.Tests
         [Fact]
         public void PlayPausePausesThenResumes()
         {
-            var phone = Started();
+            var phone = Started(new Phone.Phone());
             phone.Type("tap video_2");
             Assert.Contains("player video_1.mp4 Paused", phone.Screen());
             phone.Type("tap video_2");
@@ -51,7 +50,7 @@ namespace TemplateAppKids.Tests
         [InlineData("video_3")]
         public void PreviousAndNextPlayAClipAndShowAFamilyInterstitial(string button)
         {
-            var phone = Started();
+            var phone = Started(new Phone.Phone());
             var output = new StringWriter();
             Console.SetOut(output);
             phone.Type("tap " + button);
