@@ -30,7 +30,7 @@ namespace TemplateAppKids
         {
             var btn = (Button)sender;
             var state = MediaPlayer.CurrentState;
-            switch (((Button)sender).ClassId)
+            switch (btn.ClassId)
             {
                 case "video_1":
                     MediaPlayer.Stop();
