@@ -83,8 +83,7 @@ namespace TemplateAppKids
                 var playerResponseString = System.Net.WebUtility.HtmlDecode(querystring["player_response"]);
                 JObject playerResponse = JObject.Parse(playerResponseString);
                 // Takes the first stream format. A missing key anywhere along this path throws.
-                var ffs = playerResponse["streamingData"]["formats"][0]["url"];
-                return (string)ffs;
+                return (string)playerResponse["streamingData"]["formats"][0]["url"];
             }
         }
     }
